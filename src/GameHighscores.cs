@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+public class GameHighscores : MonoBehaviour
+{
+
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}
