@@ -47,6 +47,7 @@ public class PlayerInputManager : AbstractSingletonInputManager<PlayerInputManag
         this.inputActions.Player.PointerDelta.performed += OnPointerDelta;
 
         this.inputActions.Player.Zoom.performed += OnZoom;
+        this.inputActions.Player.Zoom.canceled += OnZoomEnd;
     }
 
     private void OnDestroy()
@@ -61,6 +62,7 @@ public class PlayerInputManager : AbstractSingletonInputManager<PlayerInputManag
         this.inputActions.Player.PointerDelta.performed -= OnPointerDelta;
 
         this.inputActions.Player.Zoom.performed -= OnZoom;
+        this.inputActions.Player.Zoom.canceled -= OnZoomEnd;
     }
 
     #endregion

@@ -1,0 +1,7 @@
+/// <summary>
+/// Event instances shared by their senders.
+/// </summary>
+public static class Events
+{
+    public static readonly GamePausedEvent GamePausedEvent = new GamePausedEvent();
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// JUMP goes uphill, DROP downhill.
+/// </summary>
+public enum JumpType
+{
+    JUMP,
+    DROP
+}

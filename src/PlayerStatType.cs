@@ -1,0 +1,5 @@
+public enum PlayerStatType
+{
+    ENERGY,
+    HUNGER
+}
