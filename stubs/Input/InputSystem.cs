@@ -16,6 +16,7 @@ namespace UnityEngine.InputSystem
     {
         internal static readonly List<InputAction> All = new List<InputAction>();
 
+        private readonly InputActionType _type;
         private readonly string _binding;
         private bool _inProgress;
         private double _startTime;
@@ -24,15 +25,12 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> performed;
         public event Action<CallbackContext> canceled;
 
-        public string name { get; }
-        public InputActionType type { get; }
         public bool enabled { get; private set; }
 
         public InputAction(string name = null, InputActionType type = default, string binding = null,
             string interactions = null, string processors = null, string expectedControlType = null)
         {
-            this.name = name;
-            this.type = type;
+            _type = type;
             _binding = binding;
             All.Add(this);
         }
@@ -63,14 +61,14 @@ namespace UnityEngine.InputSystem
         {
             if (!enabled || path != _binding) return;
             double now = Time.realtimeSinceStartup;
-            if (type == InputActionType.PassThrough)
+            if (_type == InputActionType.PassThrough)
             {
                 _startTime = now;
                 Fire(performed, value, now);
             }
             else if (Actuated(value))
             {
-                if (_inProgress && type == InputActionType.Button) return;
+                if (_inProgress && _type == InputActionType.Button) return;
                 if (!_inProgress)
                 {
                     _inProgress = true;
