@@ -209,7 +209,10 @@ public static class Program
         foreach (var item in Engine.Live<InteractableBaseAction>())
             Console.WriteLine("item " + (item.InteractableItem != null ? item.InteractableItem.name : item.gameObject.name) + " at " + V(item.transform.position)
                 + Screen(item.transform.position) + ", selected " + item.IsSelected + ", highlighted " + item.IsHighlighted
-                + (item.OutlineWidth > 0 ? " (outline " + N(item.OutlineWidth) + ")" : ""));
+                + (item.OutlineWidth > 0 ? " (outline " + N(item.OutlineWidth) + ")" : "")
+                + (item.GetComponent<Consumer>() != null ? ", parts left " + Enumerable.Range(0, item.transform.childCount).Count(i => item.transform.GetChild(i).gameObject.activeSelf) : ""));
+        foreach (var popup in Engine.Live<PointsPopup>())
+            Console.WriteLine("popup " + Text(popup.GetComponent<TextMeshPro>()) + " at " + V(popup.transform.position) + ", colour " + popup.GetComponent<TextMeshPro>().color);
         Console.WriteLine("places: teleporter " + V(Scenes.TeleporterPosition) + Screen(Scenes.TeleporterPosition) + " to \"Gartenhaus\" " + V(Scenes.TeleporterTargetPosition)
             + "; platform x 2..8, z 6..9 at height 1" + Screen(new Vector3(5f, 1f, 7.5f)) + "; jump link " + V(new Vector3(5f, 0f, 4.5f)) + " - " + V(new Vector3(5f, 1f, 6.5f))
             + "; no-spawn pond " + V(Scenes.PondPosition) + " 4x4");

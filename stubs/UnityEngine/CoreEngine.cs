@@ -147,6 +147,7 @@ namespace UnityEngine
                 && (go.hideFlags & HideFlags.DontSave) != HideFlags.DontSave));
             _toDestroy.RemoveAll(o => o == null);
 
+            NavMesh.ClearAreas();
             _built = new List<GameObject>();
             ActiveScene = name;
             var built = _built;

@@ -11,7 +11,8 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name { get; set; }
+        private string _name;
+        public virtual string name { get => _name; set => _name = value; }
         public HideFlags hideFlags;
         internal bool _destroyed;
 
@@ -155,6 +156,7 @@ namespace UnityEngine
         internal bool _awoken, _started;
 
         public GameObject gameObject => _gameObject;
+        public override string name { get => _gameObject.name; set => _gameObject.name = value; }
         public Transform transform => _gameObject.transform;
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
         public bool CompareTag(string value) => _gameObject.tag == value;
