@@ -95,6 +95,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public void EnableSounds()
     {
+        _playSounds = true;
         if (effectSource != null)
         {
             effectSource.enabled = true;
@@ -103,6 +104,7 @@ public class AudioManager : Singleton<AudioManager>
     
     public void DisableSounds()
     {
+        _playSounds = false;
         if (effectSource != null)
         {
             effectSource.enabled = false;

@@ -318,6 +318,8 @@ public class JobTests : GameTest
         Assert.DoesNotContain("sound: tap", Output());
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.False(FindAll<MusicToggleButton>().Single(t => t.playerPrefName == "playSounds").onButton.activeSelf);
+        Type("button SoundOff");
+        Assert.Contains("sound: tap", Output());
         Type("button Quit", "wait 2.5");
         Assert.Equal("ExitScene", SceneManager.GetActiveScene().name);
         Type("wait 2.5");
