@@ -188,9 +188,9 @@ public class JobTests : GameTest
         var bar = FindAll<ProgressBar>().First(b => b.gameObject.name == "Energiebalken");
         var fill = Get<UnityEngine.UI.Image>(bar, "fill");
         Assert.Equal(Stat(PlayerStatType.ENERGY), Get<UnityEngine.UI.Slider>(bar, "slider").value);
-        Color before2 = fill.color;
+        Color colourBefore = fill.color;
         PlayerStats.Instance.UpdateStatAbsolute(PlayerStatType.ENERGY, 25f - Stat(PlayerStatType.ENERGY));
-        Assert.NotEqual(before2, fill.color);
+        Assert.NotEqual(colourBefore, fill.color);
         Assert.True(Get<bool>(bar, "_isBlinking"));
         Engine.Run(0.4f);
         Assert.True(fill.GetComponent<CanvasGroup>().alpha < 1f);

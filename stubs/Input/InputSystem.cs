@@ -8,8 +8,7 @@ namespace UnityEngine.InputSystem
     public enum InputActionType
     {
         Value,
-        Button,
-        PassThrough
+        Button
     }
 
     public class InputAction
@@ -61,12 +60,7 @@ namespace UnityEngine.InputSystem
         {
             if (!enabled || path != _binding) return;
             double now = Time.realtimeSinceStartup;
-            if (_type == InputActionType.PassThrough)
-            {
-                _startTime = now;
-                Fire(performed, value, now);
-            }
-            else if (Actuated(value))
+            if (Actuated(value))
             {
                 if (_inProgress && _type == InputActionType.Button) return;
                 if (!_inProgress)
@@ -86,21 +80,19 @@ namespace UnityEngine.InputSystem
 
         private void Fire(Action<CallbackContext> callback, Vector2 value, double now)
         {
-            callback?.Invoke(new CallbackContext(this, value, _startTime, now));
+            callback?.Invoke(new CallbackContext(value, _startTime, now));
         }
 
         public struct CallbackContext
         {
             private readonly Vector2 _value;
 
-            public InputAction action { get; }
             public double startTime { get; }
             public double time { get; }
 
-            internal CallbackContext(InputAction action, Vector2 value, double startTime, double time)
+            internal CallbackContext(Vector2 value, double startTime, double time)
             {
                 _value = value;
-                this.action = action;
                 this.startTime = startTime;
                 this.time = time;
             }

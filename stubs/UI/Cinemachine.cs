@@ -7,12 +7,11 @@ namespace Cinemachine
     public struct LensSettings
     {
         public float OrthographicSize;
-        public float FieldOfView;
     }
 
     public class CinemachineVirtualCamera : Behaviour
     {
         public int Priority = 10;
-        public LensSettings m_Lens = new LensSettings { OrthographicSize = 5f, FieldOfView = 60f };
+        public LensSettings m_Lens = new LensSettings { OrthographicSize = 5f };
     }
 }

@@ -91,10 +91,6 @@ namespace UnityEngine
 
         public void SetTrigger(int id) => _triggers.Add(id);
 
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-
-        public void ResetTrigger(int id) => _triggers.Remove(id);
-
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour
         {
             var found = new List<T>();

@@ -17,9 +17,7 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)Engine._time;
-        public static float unscaledTime => (float)Engine._realtime;
         public static float realtimeSinceStartup => (float)Engine._realtime;
-        public static int frameCount => Engine._frame;
     }
 
     public static class Engine
@@ -257,7 +255,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, List<GameObject> made)
         {
-            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer, _activeSelf = source._activeSelf };
+            var go = new GameObject(source.name) { tag = source.tag, _activeSelf = source._activeSelf };
             if (source.transform is RectTransform rect)
                 go.AddComponent<RectTransform>().sizeDelta = rect.sizeDelta;
             if (go.transform is RectTransform newRect) newRect.anchoredPosition = ((RectTransform)source.transform).anchoredPosition;

@@ -69,7 +69,6 @@ namespace UnityEngine
         internal bool _activeSelf = true, _isPrefab, _keepOnLoad;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -180,8 +179,6 @@ namespace UnityEngine
                 if (_awoken && gameObject.IsLive) Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && gameObject.IsLive;
     }
 
     public class MonoBehaviour : Behaviour
