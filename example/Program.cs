@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using Cinemachine;
 using TMPro;
 using UnityEngine;
@@ -130,16 +129,6 @@ public static class Program
 
     static string N(float value) => value.ToString("0.0", CultureInfo.InvariantCulture);
 
-    static T Field<T>(object target, string name)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (info != null) return (T)info.GetValue(target);
-        }
-        return default;
-    }
-
     static string Text(TMP_Text field) => field == null ? "" : "\"" + field.text + "\"";
 
     /// <summary>One line after each command: the scene and, in the game, the dog and the HUD.</summary>
@@ -153,7 +142,7 @@ public static class Program
             return;
         }
         var assets = UnityEngine.Object.FindObjectOfType<GameAssetHelper>();
-        var activity = Field<TMP_Text>(UnityEngine.Object.FindObjectOfType<HUDActivityManager>(), "_currentActivityField");
+        var activity = Scenes.Get<TMP_Text>(UnityEngine.Object.FindObjectOfType<HUDActivityManager>(), "_currentActivityField");
         Console.WriteLine("[" + scene + "] " + player.PlayerStateMachine.CurrentState.GetType().Name + " at " + V(player.transform.position)
             + " | " + Text(activity) + " | score " + assets.HUDScoreField.text + " | time " + assets.HUDTimeField.text
             + (Time.timeScale == 0f ? " | paused" : ""));
@@ -177,26 +166,26 @@ public static class Program
             Console.WriteLine("demo camera " + orbit.gameObject.name + " at " + V(orbit.transform.position));
         var score = UnityEngine.Object.FindObjectOfType<GameScoreManager>();
         if (score != null)
-            Console.WriteLine("score screen: points " + Text(Field<TMP_Text>(score, "lastGameScoreField")) + ", time " + Text(Field<TMP_Text>(score, "lastGameTimeField"))
-                + ", total " + Text(Field<TMP_Text>(score, "totalScoreField")));
+            Console.WriteLine("score screen: points " + Text(Scenes.Get<TMP_Text>(score, "lastGameScoreField")) + ", time " + Text(Scenes.Get<TMP_Text>(score, "lastGameTimeField"))
+                + ", total " + Text(Scenes.Get<TMP_Text>(score, "totalScoreField")));
         var player = UnityEngine.Object.FindObjectOfType<Player>();
         if (player == null || player.PlayerStateMachine == null) return;
 
         var assets = UnityEngine.Object.FindObjectOfType<GameAssetHelper>();
         var hud = UnityEngine.Object.FindObjectOfType<HUDManager>();
-        var activity = Field<TMP_Text>(UnityEngine.Object.FindObjectOfType<HUDActivityManager>(), "_currentActivityField");
+        var activity = Scenes.Get<TMP_Text>(UnityEngine.Object.FindObjectOfType<HUDActivityManager>(), "_currentActivityField");
         Console.WriteLine("HUD: activity " + Text(activity) + ", score " + Text(assets.HUDScoreField) + " (shown " + assets.HUDPointsContainer.activeSelf
-            + "), time " + Text(assets.HUDTimeField) + ", overlay " + Text(Field<TMP_Text>(hud, "messageOverlay")));
+            + "), time " + Text(assets.HUDTimeField) + ", overlay " + Text(Scenes.Get<TMP_Text>(hud, "messageOverlay")));
         foreach (var name in new[] { "playerStatsPanel", "activityWindow", "onScreenControls" })
         {
-            var panel = Field<RectTransform>(hud, name);
+            var panel = Scenes.Get<RectTransform>(hud, name);
             Console.WriteLine("panel " + panel.gameObject.name + ": offset (" + N(panel.anchoredPosition.x) + ", " + N(panel.anchoredPosition.y) + "), scale " + N(panel.localScale.x));
         }
         foreach (var bar in Engine.Live<ProgressBar>())
         {
-            var fill = Field<Image>(bar, "fill");
-            Console.WriteLine("bar " + bar.gameObject.name + ": " + N(Field<Slider>(bar, "slider").value) + ", colour " + fill.color
-                + ", blinking " + Field<bool>(bar, "_isBlinking") + ", alpha " + N(fill.GetComponent<CanvasGroup>().alpha));
+            var fill = Scenes.Get<Image>(bar, "fill");
+            Console.WriteLine("bar " + bar.gameObject.name + ": " + N(Scenes.Get<Slider>(bar, "slider").value) + ", colour " + fill.color
+                + ", blinking " + Scenes.Get<bool>(bar, "_isBlinking") + ", alpha " + N(fill.GetComponent<CanvasGroup>().alpha));
         }
         var animator = player.animator;
         Console.WriteLine("dog: " + player.PlayerStateMachine.CurrentState.GetType().Name + " at " + V(player.transform.position) + Screen(player.transform.position)

@@ -64,16 +64,7 @@ public abstract class GameTest : IDisposable
     protected static string Activity => Get<TMPro.TMP_Text>(Find<HUDActivityManager>(), "_currentActivityField").text;
 
     /// <summary>Reads a private field, as the inspector would show it.</summary>
-    protected static T Get<T>(object target, string field)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (info != null) return (T)info.GetValue(target);
-        }
-        throw new ArgumentException(field);
-    }
+    protected static T Get<T>(object target, string field) => Scenes.Get<T>(target, field);
 
     /// <summary>The screen pixel over a world point (the main camera looks straight down).</summary>
     protected static string Pixel(Vector3 world)
