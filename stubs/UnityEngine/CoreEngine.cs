@@ -257,8 +257,11 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name) { tag = source.tag, _activeSelf = source._activeSelf };
             if (source.transform is RectTransform rect)
-                go.AddComponent<RectTransform>().sizeDelta = rect.sizeDelta;
-            if (go.transform is RectTransform newRect) newRect.anchoredPosition = ((RectTransform)source.transform).anchoredPosition;
+            {
+                var newRect = go.AddComponent<RectTransform>();
+                newRect.sizeDelta = rect.sizeDelta;
+                newRect.anchoredPosition = rect.anchoredPosition;
+            }
             go.transform.localPosition = source.transform.localPosition;
             go.transform.localRotation = source.transform.localRotation;
             go.transform.localScale = source.transform.localScale;
