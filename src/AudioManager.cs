@@ -60,11 +60,11 @@ public class AudioManager : Singleton<AudioManager>
 
     public void PlayMusic()
     {
-        SetVolume(0f, 0f);
         if (musicSources != null && musicSources.Length > 0)
         {
             Array.ForEach(musicSources, delegate(AudioSource source)
             {
+                source.volume = 0f;
                 source.loop = true;
                 source.Play();
             });

@@ -16,8 +16,8 @@ public class CameraController : MonoBehaviour
     private bool isManuallyRotatingClick, isManuallyRotatingTouch, isManuallyZooming, isAutoRotating;
     private float cameraPreviousAngle;
     /// <summary>
-    /// The target starts at 45, and AutoRotateTo only starts a turn when its snapped angle differs
-    /// from this target.
+    /// The target starts at 45, and AutoRotateTo starts a turn when its snapped angle differs from
+    /// this target or from the current yaw.
     /// </summary>
     private float cameraTargetAngle = 45f;
     private float currentZoomValue;
@@ -227,7 +227,7 @@ public class CameraController : MonoBehaviour
 
         angle = Mathf.Clamp(angle, -360f, 360f);
 
-        if (angle != cameraTargetAngle)
+        if (angle != cameraTargetAngle || angle != cameraPreviousAngle)
         {
             cameraTargetAngle = angle;
             isAutoRotating = true;

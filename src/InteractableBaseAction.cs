@@ -157,6 +157,12 @@ public abstract class InteractableBaseAction : OutlinedGameObject, IInteractable
                         this.IsSelected = false;
                     }
 
+                    // A repeatable item touched again restarts its interaction instead of running a
+                    // second one beside it.
+                    if (_interactionCoroutine != null)
+                    {
+                        StopCoroutine(_interactionCoroutine);
+                    }
                     _interactionCoroutine = StartCoroutine(this.HandleInteractionOverTime());
                 }
             }
@@ -174,14 +180,14 @@ public abstract class InteractableBaseAction : OutlinedGameObject, IInteractable
             // A negative interactionTime means the loop body never runs.
             float remainingTime = isOverTime ? _interactableSO.interactionTime : 0;
 
-            // Because the loop uses >= 0, it runs about one frame past interactionTime.
-            while (remainingTime >= 0)
+            while (remainingTime > 0)
             {
                 if (_interactableSO.applyPointsOverDuration)
                 {
-                    // Each frame pays its share of the total. Example: interactionTime 2 at 0.02 s
-                    // per frame gives 0.01 of each modifier per frame.
-                    float factor = Time.deltaTime * (1f / this._interactableSO.interactionTime);
+                    // Each frame pays its share of the total, the last one only what is left.
+                    // Example: interactionTime 2 at 0.02 s per frame gives 0.01 of each modifier per
+                    // frame.
+                    float factor = Mathf.Min(Time.deltaTime, remainingTime) * (1f / this._interactableSO.interactionTime);
                     this.ApplyGameStats(factor);
                 }
                 remainingTime -= Time.deltaTime;
@@ -252,8 +258,10 @@ public abstract class InteractableBaseAction : OutlinedGameObject, IInteractable
     public virtual void OnInteractionCompleted()
     {
         Debug.Log("BaseAction: Interaction ended");
-        // This needs InteractableItem to be set.
-        AudioManager.Instance.playSound(this.InteractableItem.pickupAudio);
+        if (this.InteractableItem != null)
+        {
+            AudioManager.Instance.playSound(this.InteractableItem.pickupAudio);
+        }
     }
 
     public bool SetSelected(bool value)

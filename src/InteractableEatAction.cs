@@ -6,7 +6,6 @@ public class InteractableEatAction : InteractableBaseAction
 
     public override void OnInteractionStarted(Player player)
     {
-        // The item name is read below, so InteractableItem must not be null here.
         player.PlayerStateMachine.ChangeState(player.eat);
 
         this._consumer = this.gameObject.GetComponent<Consumer>();
@@ -24,7 +23,10 @@ public class InteractableEatAction : InteractableBaseAction
             }
         }
 
-        HUDActivityManager.Instance.SetActivity("Sylar hat " + InteractableItem.name + " gefunden. Nom nom nom...");
+        if(InteractableItem != null)
+        {
+            HUDActivityManager.Instance.SetActivity("Sylar hat " + InteractableItem.name + " gefunden. Nom nom nom...");
+        }
         base.OnInteractionStarted(player);
     }
 

@@ -7,7 +7,10 @@ public class InteractablePickupAction : InteractableBaseAction
     /// </summary>
     public override void OnInteractionCompleted()
     {
-        AudioManager.Instance.playSound(InteractableItem.pickupAudio);
+        if (InteractableItem != null)
+        {
+            AudioManager.Instance.playSound(InteractableItem.pickupAudio);
+        }
     }
 
     public override void DestroyInteractable()

@@ -7,7 +7,10 @@ public class InteractablePlayAction : InteractableBaseAction
         player.PlayerStateMachine.ChangeState(player.play);
         base.OnInteractionStarted(player);
 
-        HUDActivityManager.Instance.SetActivity("Sylar spielt mit " + InteractableItem.name);
+        if (InteractableItem != null)
+        {
+            HUDActivityManager.Instance.SetActivity("Sylar spielt mit " + InteractableItem.name);
+        }
     }
 
     public override void OnInteractionCompleted()

@@ -47,9 +47,9 @@ public class JumpingState : State
 
         var linkData = agent.currentOffMeshLinkData;
         _offMeshLink = linkData.offMeshLink;
-        _startPosition = linkData.startPos;
-        // The link's end point lies on the navmesh, so baseOffset is added to land the transform
-        // at the agent's usual height.
+        // The link's points lie on the navmesh, so baseOffset is added to both to keep the
+        // transform at the agent's usual height.
+        _startPosition = linkData.startPos + Vector3.up * agent.baseOffset;
         _endPosition = linkData.endPos + Vector3.up * agent.baseOffset;
 
         // Signed: a negative height means a drop. Definitions are matched on this value, so
@@ -206,7 +206,7 @@ public class JumpingState : State
         if (_previousAgentDestination != Vector3.zero)
         {
             Gizmos.color = Color.gray;
-            Gizmos.DrawWireSphere(_endPosition, 0.2f);
+            Gizmos.DrawWireSphere(_previousAgentDestination, 0.2f);
         }
     }
 }

@@ -41,8 +41,8 @@ public class PlayerStats : Singleton<PlayerStats> {
             }
 
             float newValue = stat.value + change;
-            // The update is skipped when the new value is exactly 0 or unchanged.
-            if (newValue != 0 && newValue != stat.value)
+            // The update is skipped when there is no change or the value stays the same.
+            if (change != 0 && newValue != stat.value)
             {
                 stat.value = Mathf.Clamp(newValue, stat.minValue, stat.maxValue);
                 EventManager.Broadcast(new PlayerStatUpdatedEvent(type, stat.value, false));
@@ -78,7 +78,7 @@ public class PlayerStats : Singleton<PlayerStats> {
         if (stat != null)
         {
             float newValue = stat.value + valueChange;
-            if (newValue != 0)
+            if (valueChange != 0)
             {
                 stat.value = Mathf.Clamp(newValue, stat.minValue, stat.maxValue);
                 EventManager.Broadcast(new PlayerStatUpdatedEvent(type, stat.value, true));

@@ -54,8 +54,8 @@ public class SleepState : State
     }
 
     /// <summary>
-    /// base.Exit, and so the input unbinding, runs only after DelayedExit waits; the next state's
-    /// Enter has already run by then.
+    /// base.Exit unbinds the input at once, so a tap during the wake-up delay does not wake the
+    /// dog again; only the HUD text waits for DelayedExit.
     /// </summary>
     public override void Exit()
     {
@@ -65,11 +65,13 @@ public class SleepState : State
             _decreasingPointsRoutine = null;
         }
 
+        base.Exit();
         player.StartCoroutine(DelayedExit());
     }
 
     /// <summary>
-    /// The wake-up animation plays during the delay, before the HUD text is cleared.
+    /// The wake-up animation plays during the delay, before the HUD text is cleared; a sleep that
+    /// began again meanwhile keeps its text.
     /// </summary>
     private IEnumerator DelayedExit(float delay = 1f)
     {
@@ -77,8 +79,10 @@ public class SleepState : State
         animator.SetBool(Singleton<GameAssetHelper>.Instance.animationHash_playerSleep, false);
         yield return RenriMexUtils.Wait(delay);
 
-        Singleton<HUDActivityManager>.Instance.ClearActivity();
-        base.Exit();
+        if (stateMachine.CurrentState != this)
+        {
+            Singleton<HUDActivityManager>.Instance.ClearActivity();
+        }
     }
 
     private void StopSleepingOnInput(Vector3 screenPosition)

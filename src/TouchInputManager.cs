@@ -137,7 +137,11 @@ public class TouchInputManager : AbstractSingletonInputManager<TouchInputManager
         if (!broadcastInputEvents) return;
 
         // The tap or swipe checks run only for a single finger that never became a pinch.
-        if (this._isSecondaryTouched || this._onlyPinchDetection) return;
+        if (this._isSecondaryTouched || this._onlyPinchDetection)
+        {
+            EndBothTouches();
+            return;
+        }
 
         if (this._touchWasHold)
         {

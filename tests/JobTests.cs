@@ -159,6 +159,13 @@ public class JobTests : GameTest
 
         Type("click 500 300");
         Assert.IsType<IdleState>(DogState);
+        var bed = Item("Koerbchen");
+        bed.SetSelected(true);
+        bed.OnInteractionEntered(dog); // asleep again within the wake-up delay
+        Type("wait 1.1");
+        Assert.Equal("Sylar ruht sich aus. Diese Aktion kostet dich Punkte.", Activity);
+        Type("click 500 300");
+        Assert.IsType<IdleState>(DogState);
         Type("wait 1.1");
         Assert.Equal("", Activity);
         Assert.Equal(Find<AudioManager>().defaultVolume, music.volume, 3);

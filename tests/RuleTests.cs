@@ -18,14 +18,14 @@ public class PlayerStatsTests : GameTest
 
     // Energy's modifier comes from hunger: 3 at 0 %, falling to 1 at 30 %. Its base rate is set to
     // 1 so the formula reads plainly: change * base, + base * modifier on a gain above 2,
-    // * modifier on a loss, clamped, skipped at exactly 0.
+    // * modifier on a loss, clamped.
     [Theory]
     [InlineData(20f, 1f, 51f)]     // gain, modifier 1.67: no bonus
     [InlineData(0f, 0.1f, 53.1f)]  // gain, modifier 3: bonus of 3
     [InlineData(0f, -1f, 47f)]     // loss times 3
     [InlineData(50f, 80f, 100f)]   // clamped at the top
     [InlineData(50f, -80f, 0f)]    // clamped at the bottom
-    [InlineData(50f, -50f, 50f)]   // a new value of exactly 0 is skipped
+    [InlineData(50f, -50f, 0f)]    // a change that lands on exactly 0
     public void UpdateStatAppliesBonusMultiplierAndClamp(float hunger, float change, float energy)
     {
         Load("GameScene");
@@ -46,6 +46,8 @@ public class PlayerStatsTests : GameTest
         Assert.Equal(40f, Stat(PlayerStatType.ENERGY).value, 3);
         PlayerStats.Instance.UpdateStatAbsolute(PlayerStatType.ENERGY, 80f);
         Assert.Equal(100f, Stat(PlayerStatType.ENERGY).value, 3);
+        PlayerStats.Instance.UpdateStatAbsolute(PlayerStatType.ENERGY, -100f);
+        Assert.Equal(0f, Stat(PlayerStatType.ENERGY).value, 3);
     }
 }
 
@@ -152,6 +154,21 @@ public class InteractableTests : GameTest
         if (!repeatable) Assert.Contains(model, Get<List<PoolableObject>>(model.Parent, "AvailableObjectsPool"));
     }
 
+    [Theory]
+    [InlineData("Knochen")]
+    [InlineData("Ball")]
+    public void AnItemWithoutDefinitionIsStillUsedUp(string name)
+    {
+        StartGame();
+        var item = Item(name);
+        item.InteractableItem = null;
+        Type("click " + Pixel(item.transform.position));
+        Until(() => !item.gameObject.activeSelf);
+        Assert.False(item.gameObject.activeSelf);
+        Assert.Null(GameProgressManager.Instance.ActiveInteractable);
+        Assert.DoesNotContain("Exception", Output());
+    }
+
     [Fact]
     public void TheDespawnCountdownPausesWhileSelected()
     {
@@ -236,6 +253,7 @@ public class CameraTests : GameTest
     [Theory]
     [InlineData(112.5f, 90f)]  // 2.5 steps round to even
     [InlineData(157.5f, 180f)] // 3.5 steps round to even
+    [InlineData(50f, 45f)]     // back to the step it is already aimed at
     public void ReleasingTheRightButtonSnapsTo45Degrees(float yaw, float snapped)
     {
         Load("GameScene");
@@ -357,6 +375,22 @@ public class JumpTests : GameTest
         Assert.Equal(animation == "Drop", seen.Contains("Drop"));
         Assert.Equal(1f, Dog.transform.position.y, 2);
         Assert.InRange(Dog.transform.position.z, 7f, 8f);
+    }
+
+    [Fact]
+    public void TheJumpKeepsTheAgentsBaseOffset()
+    {
+        StartGame();
+        Dog.agent.baseOffset = 0.5f;
+        Type("click " + Pixel(new Vector3(5f, 1f, 7.5f)));
+        float lowest = float.MaxValue;
+        for (int i = 0; i < 600; i++)
+        {
+            Engine.Frame();
+            if (DogState is JumpingState) lowest = Mathf.Min(lowest, Dog.transform.position.y);
+        }
+        Assert.Equal(0.5f, lowest, 2);
+        Assert.Equal(1.5f, Dog.transform.position.y, 2);
     }
 }
 
