@@ -21,12 +21,10 @@ public class InteractableEatAction : InteractableBaseAction
             {
                 LeanTween.scale(gameObject, Vector3.zero, InteractableItem.interactionTime).setDelay(0.2f).setEaseInOutExpo();
             }
-        }
 
-        if(InteractableItem != null)
-        {
             HUDActivityManager.Instance.SetActivity("Sylar hat " + InteractableItem.name + " gefunden. Nom nom nom...");
         }
+
         base.OnInteractionStarted(player);
     }
 
