@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public abstract class AbstractSingletonInputManager<T> : Singleton<T> where T : Component
 {
-    public delegate void InputAxisEvent(Vector2 ipnputValue);
+    public delegate void InputAxisEvent(Vector2 inputValue);
     public delegate void KeyDownEvent();
     public delegate void KeyUpEvent();
     public delegate void KeyPressEvent(bool isPressed);

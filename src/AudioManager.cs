@@ -83,14 +83,14 @@ public class AudioManager : Singleton<AudioManager>
         }
     }
 
-    internal void FadeOutMusic(float delay)
+    internal void FadeOutMusic(float duration)
     {
-        SetVolume(0, delay);
+        SetVolume(0, duration);
     }
 
-    internal void FadeInMusic(float delay)
+    internal void FadeInMusic(float duration)
     {
-        SetVolume(defaultVolume, delay);
+        SetVolume(defaultVolume, duration);
     }
 
     public void EnableSounds()
@@ -112,10 +112,9 @@ public class AudioManager : Singleton<AudioManager>
     }
 
     /// <summary>
-    /// delay is the fade length in seconds, not a wait before it. Each music source gets its own
-    /// tween.
+    /// duration is the fade length in seconds. Each music source gets its own tween.
     /// </summary>
-    public void SetVolume(float volume, float delay = 0.33f)
+    public void SetVolume(float volume, float duration = 0.33f)
     {
         if (musicSources != null && musicSources.Length > 0)
         {
@@ -123,7 +122,7 @@ public class AudioManager : Singleton<AudioManager>
             {
                 // The start value is the source's volume at call time, and each tween step writes
                 // back to that source.
-                LeanTween.value(source.volume, volume, delay)
+                LeanTween.value(source.volume, volume, duration)
                     .setOnUpdate(delegate(float vol) { source.volume = vol; });
             });
         }

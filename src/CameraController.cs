@@ -279,13 +279,13 @@ public class CameraController : MonoBehaviour
         SetTweenedZoom(0.25f);
     }
 
-    private void SetTweenedZoom(float newValue)
+    private void SetTweenedZoom(float zoomChange)
     {
         // Each tween starts from the current size and lasts 0.5 s, so repeated presses stack.
         // Every tween update is still clamped by setZoom.
         LeanTween.value(
             virtualCamera.m_Lens.OrthographicSize,
-            virtualCamera.m_Lens.OrthographicSize + newValue,
+            virtualCamera.m_Lens.OrthographicSize + zoomChange,
             0.5f
         ).setEaseInCubic().setOnUpdate((float value) =>
         {

@@ -29,7 +29,7 @@ public class GameOverState: State
         Singleton<AudioManager>.Instance.playSound(Singleton<GameAssetHelper>.Instance.audioGameOver);
     }
 
-    internal void isForfeit(bool isForfeit)
+    internal void SetForfeit(bool isForfeit)
     {
         _isForfeit = isForfeit;
     }

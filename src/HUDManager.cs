@@ -16,7 +16,7 @@ public class HUDManager : Singleton<HUDManager>
     private void Awake()
     {
         animator = GetComponent<Animator>();
-        EventManager.AddListener<PlayerFocusedEvent>(OnHideOnscreenControls);
+        EventManager.AddListener<PlayerFocusedEvent>(OnPlayerFocused);
         EventManager.AddListener<GamePausedEvent>(OnGamePaused);
     }
 
@@ -29,7 +29,7 @@ public class HUDManager : Singleton<HUDManager>
         showOrHidePanels();
     }
 
-    private void OnHideOnscreenControls(PlayerFocusedEvent obj)
+    private void OnPlayerFocused(PlayerFocusedEvent obj)
     {
         _isPlayerFocused = obj.isFocused;
         showOrHidePanels();
@@ -115,7 +115,7 @@ public class HUDManager : Singleton<HUDManager>
 
     private void OnDestroy()
     {
-        EventManager.RemoveListener<PlayerFocusedEvent>(OnHideOnscreenControls);
+        EventManager.RemoveListener<PlayerFocusedEvent>(OnPlayerFocused);
         EventManager.RemoveListener<GamePausedEvent>(OnGamePaused);
     }
 }

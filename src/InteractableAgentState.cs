@@ -73,25 +73,25 @@ public class InteractableAgentState : State
     {
         bool hasSelectionChanged = false;
         // Reused to hold the new selection, which may be null.
-        IInteractableAction oldInteractable = Singleton<GameProgressManager>.Instance.ActiveInteractable;
-        if (oldInteractable != null)
+        IInteractableAction selectedInteractable = Singleton<GameProgressManager>.Instance.ActiveInteractable;
+        if (selectedInteractable != null)
         {
-            oldInteractable.SetSelected(false);
-            oldInteractable = null;
+            selectedInteractable.SetSelected(false);
+            selectedInteractable = null;
             hasSelectionChanged = true;
         }
 
         if (newInteractable != null) {
             newInteractable.SetSelected(true);
-            oldInteractable = newInteractable;
+            selectedInteractable = newInteractable;
             hasSelectionChanged = true;
         }
         
         if (hasSelectionChanged) {
-            Singleton<GameProgressManager>.Instance.ActiveInteractable = oldInteractable;
+            Singleton<GameProgressManager>.Instance.ActiveInteractable = selectedInteractable;
             EventManager.Broadcast(new InteractableSelectedEvent()
             {
-                interactable = oldInteractable
+                interactable = selectedInteractable
             });
         }
     }

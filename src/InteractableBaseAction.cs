@@ -20,7 +20,7 @@ public abstract class InteractableBaseAction : OutlinedGameObject, IInteractable
     [SerializeField] private bool _isInteractable;
     [SerializeField] private bool _shouldDespawn;
 
-    public Coroutine _interactionCoroutine { get; private set; }
+    public Coroutine InteractionCoroutine { get; private set; }
     [SerializeField] private float _despawnCountdown = 9999;
 
     #region getter setter methods
@@ -159,11 +159,11 @@ public abstract class InteractableBaseAction : OutlinedGameObject, IInteractable
 
                     // A repeatable item touched again restarts its interaction instead of running a
                     // second one beside it.
-                    if (_interactionCoroutine != null)
+                    if (InteractionCoroutine != null)
                     {
-                        StopCoroutine(_interactionCoroutine);
+                        StopCoroutine(InteractionCoroutine);
                     }
-                    _interactionCoroutine = StartCoroutine(this.HandleInteractionOverTime());
+                    InteractionCoroutine = StartCoroutine(this.HandleInteractionOverTime());
                 }
             }
         }

@@ -13,7 +13,7 @@ public class MenuInputManager : AbstractSingletonInputManager<MenuInputManager>
 
     public KeyPressEvent OnEscapePressed;
     public KeyDownEvent OnEscapeDown;
-    public KeyDownEvent OnEscapeUp;
+    public KeyUpEvent OnEscapeUp;
 
     #endregion
 

@@ -141,7 +141,7 @@ public class Player : MonoBehaviour
     /// </summary>
     private void OnGameOver(GameOverEvent obj)
     {
-        gameOver.isForfeit(obj.isForfeit);
+        gameOver.SetForfeit(obj.isForfeit);
         PlayerStateMachine.ChangeState(gameOver);
     }
 

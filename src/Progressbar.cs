@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class ProgressBar : MonoBehaviour {
    bool _isBlinking = false;
 
-   float _blnkingTreshold = 25;
+   float _blinkingThreshold = 25;
 
    [Header("Player Property")]
    [SerializeField] private PlayerStatSO playerStat;
@@ -73,7 +73,7 @@ public class ProgressBar : MonoBehaviour {
       if (_alphaCanvas != null) {
          // The threshold is in raw stat units, not normalized; a value of exactly 25 blinks. The
          // flag keeps a second tween from starting.
-         if (value <= _blnkingTreshold && _isBlinking==false) {
+         if (value <= _blinkingThreshold && _isBlinking==false) {
             _isBlinking = true;
             // Fades alpha from 1 to 0.5 over 0.75 seconds, ping-ponging until cancelled.
             LeanTween.value(_alphaCanvas.gameObject,1f,0.5f,0.75f).setOnUpdate((float val)=> {
@@ -81,7 +81,7 @@ public class ProgressBar : MonoBehaviour {
                }).setEaseInOutCirc().setLoopPingPong();
          }
 
-         if (value > _blnkingTreshold && _isBlinking) {
+         if (value > _blinkingThreshold && _isBlinking) {
             _isBlinking = false;
             // Cancels every tween on that object, then restores full opacity.
             LeanTween.cancel(_alphaCanvas.gameObject);
@@ -94,24 +94,24 @@ public class ProgressBar : MonoBehaviour {
 
 private void initFromStatsData(PlayerStatSO stat) {
    // clone the stat
-   PlayerStatSO instantiedStat = Instantiate(stat);
+   PlayerStatSO instantiatedStat = Instantiate(stat);
 
-   Singleton<PlayerStats>.Instance.initStat(instantiedStat);
+   Singleton<PlayerStats>.Instance.initStat(instantiatedStat);
 
-   if (instantiedStat.icon!=null) {
-      icon.sprite = instantiedStat.icon;
+   if (instantiatedStat.icon!=null) {
+      icon.sprite = instantiatedStat.icon;
    }
 
    if (gradient != null) {
-      gradient = instantiedStat.fillGradient;
+      gradient = instantiatedStat.fillGradient;
    }
 
-   if (instantiedStat.fillColor !=null) { 
+   if (instantiatedStat.fillColor !=null) { 
       fill.color = stat.fillColor;
    }
 
-   SetBounds(instantiedStat.minValue, instantiedStat.maxValue);
-   SetValue(instantiedStat.value);
+   SetBounds(instantiatedStat.minValue, instantiatedStat.maxValue);
+   SetValue(instantiatedStat.value);
 
    // show bar after init
    gameObject.SetActive(true);

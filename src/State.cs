@@ -94,7 +94,7 @@ public abstract class State
         return str.Remove(str.IndexOf("State", System.StringComparison.Ordinal), 5);
     }
 
-    public void SeCurrentInteractable(IInteractableAction action)
+    public void SetCurrentInteractable(IInteractableAction action)
     {
         currentInteractable = action;
         action.getAttachedItem();

@@ -12,8 +12,8 @@ public class TouchInputManager : AbstractSingletonInputManager<TouchInputManager
     public delegate void SwipeEvent();
 
     public ScreenPositionEvent OnScreenTouched;
-    public KeyUpEvent OnTouchHold;
-    public KeyDownEvent OnTouchReleased;
+    public KeyDownEvent OnTouchHold;
+    public KeyUpEvent OnTouchReleased;
 
     public SwipeEvent OnSwipedLeft, OnSwipedRight, OnSwipedUp, OnSwipedDown;
     public ScreenZoomEvent OnPinched;
