@@ -62,7 +62,6 @@ public class GameSceneManager : MonoBehaviour
 
     IEnumerator LoadSceneAsync(string sceneName, float transitionDelay)
     {
-        Scene scene = SceneManager.GetSceneByName(sceneName);
         SceneIsSwitching = true;
 
         Singleton<AudioManager>.Instance.FadeOutMusic(transitionDelay);
@@ -77,7 +76,6 @@ public class GameSceneManager : MonoBehaviour
 
         while (!async.isDone)
         {
-            float progress = Mathf.Clamp01(async.progress / 0.9f);
             yield return null;
         }
 

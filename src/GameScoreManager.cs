@@ -24,18 +24,14 @@ public class GameScoreManager : MonoBehaviour
         setLastGamePoints(_lastGameStats.points);
         setLastGameTime(_lastGameStats.time);
         
-        float _tempTotal1 = 0f; // stores total so far
-        float _tempTotal2 = _lastGameStats.points; // same here
-        
         // Points count down to zero over 2.5 s while the total rises by the same amount. For 500
         // points at value 200, the total shows 300.
         LeanTween.value(_lastGameStats.points, 0f,2.5f)
             .setEase(LeanTweenType.easeOutCubic)
             .setOnUpdate(delegate(float value)
             {
-                _tempTotal1 = _lastGameStats.points - value; // "inverts" value to remove - needed for display
                 setLastGamePoints(value);
-                setTotalScore(_tempTotal1);
+                setTotalScore(_lastGameStats.points - value);
             })
             .setOnComplete(delegate()
             {
@@ -45,9 +41,8 @@ public class GameScoreManager : MonoBehaviour
                     .setEase(LeanTweenType.easeOutCubic)
                     .setOnUpdate(delegate(float value)
                     {
-                        _tempTotal2 = _lastGameStats.points + _lastGameStats.time - value;
                         setLastGameTime(value);
-                        setTotalScore(_tempTotal2);
+                        setTotalScore(_lastGameStats.points + _lastGameStats.time - value);
                     })
                     .setOnComplete(delegate(object _)
                     {

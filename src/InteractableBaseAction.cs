@@ -178,7 +178,7 @@ public abstract class InteractableBaseAction : OutlinedGameObject, IInteractable
         if (isOverTime)
         {
             // A negative interactionTime means the loop body never runs.
-            float remainingTime = isOverTime ? _interactableSO.interactionTime : 0;
+            float remainingTime = _interactableSO.interactionTime;
 
             while (remainingTime > 0)
             {

@@ -52,7 +52,7 @@ public class NavMeshUtils : Singleton<NavMeshUtils>
 			return hit.position;
 		}
 
-		Debug.LogError(string.Format($"Unable to place item on NavMesh. Tried to use {_triangulation.vertices[index]}"));
+		Debug.LogError($"Unable to place item on NavMesh. Tried to use {_triangulation.vertices[index]}");
 		return getRandomPoint(run + 1);
 	}
 

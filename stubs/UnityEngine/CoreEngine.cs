@@ -85,7 +85,6 @@ namespace UnityEngine
                 var (scene, operation) = _pendingLoad.Value;
                 _pendingLoad = null;
                 LoadNow(scene);
-                operation.progress = 1f;
                 operation.isDone = true;
             }
         }

@@ -68,7 +68,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; } = 0.9f;
     }
 }
 
@@ -83,7 +82,6 @@ namespace UnityEngine.SceneManagement
     {
         public static void LoadScene(string sceneName) => Engine.LoadNow(sceneName);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.LoadLater(sceneName);
-        public static Scene GetSceneByName(string name) => new Scene { name = name };
         public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
     }
 }
