@@ -21,7 +21,7 @@ public class ParticlePool
 
             for (int i = 0; i < this._particleAmount; i++)
             {
-                this._particles[i] = Object.Instantiate(particlePrefab, new Vector3(0, 0, 0), new Quaternion(), _particlePoolParent.transform);
+                this._particles[i] = Object.Instantiate(particlePrefab, Vector3.zero, new Quaternion(), _particlePoolParent.transform);
             }
         }
     }

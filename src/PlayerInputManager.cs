@@ -94,7 +94,7 @@ public class PlayerInputManager : AbstractSingletonInputManager<PlayerInputManag
     /// </summary>
     void OnZoomEnd(InputAction.CallbackContext obj)
     {
-        handleZoom(new Vector2(0,0));
+        handleZoom(Vector2.zero);
     }
 
     void OnZoom(InputAction.CallbackContext obj)
